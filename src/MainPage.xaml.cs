@@ -27,7 +27,7 @@ namespace DouBanSearch
         {
             pop = new Popup();
             StackPanel stkpnlSearch = new StackPanel();
-            stkpnlSearch.Orientation = Orientation.Vertical;
+            stkpnlSearch.Orientation = System.Windows.Controls.Orientation.Vertical;
             stkpnlSearch.HorizontalAlignment = HorizontalAlignment.Center;
             stkpnlSearch.VerticalAlignment = VerticalAlignment.Top;
 
