@@ -59,7 +59,7 @@ namespace DouBanSearch
                     case "country":
                         this.Countrys.Add(attrElem.Value);
                         break;
-                    case "laguage":
+                    case "language":
                         this.Languages.Add(attrElem.Value);
                         break;
                     case "site":

@@ -8,7 +8,6 @@ namespace DouBanSearch
 {
     public partial class SettingPage : PhoneApplicationPage
     {
-        private IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
         public SettingPage()
         {
             InitializeComponent();
@@ -37,9 +36,8 @@ namespace DouBanSearch
         /// </summary>
         private void barMenuClearCache_Click(object sender, EventArgs e)
         {
-            // Remove deletes the whole per-application isolated store. This storage object cannot
-            // be used again on this page instance.
-            storage.Remove();
+            // Remove deletes the whole per-application isolated store.
+            IsolatedStorageFile.GetUserStoreForApplication().Remove();
         }
 
         private void barMenuLoadDefault_Click(object sender, EventArgs e)

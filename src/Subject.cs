@@ -92,10 +92,9 @@ namespace DouBanSearch
             this.ID = entry.Element(atom + "id").Value;
             this.Title = entry.Element(atom + "title").Value;
 
-            if (entry.Element("summary") != null)
+            if (entry.Element(atom + "summary") != null)
             {
-                this.Summary = entry.Element("summary").Value;
-                MessageBox.Show(this.Summary);
+                this.Summary = entry.Element(atom + "summary").Value;
             }
 
             var links = entry.Elements(atom + "link");

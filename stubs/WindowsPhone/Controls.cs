@@ -299,8 +299,8 @@ namespace System.Windows.Controls
                     text.Text = item.ToString();
                     element = text;
                 }
-                this.Adopt(element);
                 element.DataContext = item;
+                this.Adopt(element);
                 this.items.Add(element);
             }
         }

@@ -82,20 +82,23 @@ namespace System.Windows.Data
         public IValueConverter Converter { get; set; }
         public BindingMode Mode { get; set; }
 
-        internal object Evaluate(object source)
+        /// <summary>False when the path does not resolve on the source: the target is then left as it is.</summary>
+        internal bool TryEvaluate(object source, out object value)
         {
+            value = source;
             if (!string.IsNullOrEmpty(this.Path))
             {
                 foreach (string name in this.Path.Split('.'))
                 {
-                    if (source == null)
+                    PropertyInfo property = value == null ? null : value.GetType().GetProperty(name);
+                    if (property == null)
                     {
-                        return null;
+                        return false;
                     }
-                    source = source.GetType().GetProperty(name).GetValue(source);
+                    value = property.GetValue(value);
                 }
             }
-            return source;
+            return true;
         }
 
         internal void Update(object source, object value)

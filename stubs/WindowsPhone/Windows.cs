@@ -252,12 +252,21 @@ namespace System.Windows
                 foreach (KeyValuePair<PropertyInfo, Binding> pair in this.bindings)
                 {
                     Binding binding = pair.Value;
-                    object value = binding.Evaluate(source);
+                    object value;
+                    if (!binding.TryEvaluate(source, out value))
+                    {
+                        continue;
+                    }
                     if (binding.Converter != null)
                     {
                         value = binding.Converter.Convert(value, pair.Key.PropertyType, null, System.Globalization.CultureInfo.CurrentCulture);
                     }
-                    pair.Key.SetValue(this, XamlLoader.ConvertTo(value, pair.Key.PropertyType));
+                    // A value of another type fails quietly, as a binding does on the phone.
+                    value = XamlLoader.ConvertTo(value, pair.Key.PropertyType);
+                    if (value == null || pair.Key.PropertyType.IsInstanceOfType(value))
+                    {
+                        pair.Key.SetValue(this, value);
+                    }
                 }
             }
             foreach (FrameworkElement child in this.LogicalChildren)

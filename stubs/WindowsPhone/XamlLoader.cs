@@ -313,7 +313,7 @@ namespace System.Windows
                     return new FontFamily(text);
                 }
             }
-            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            return value is IConvertible ? Convert.ChangeType(value, type, CultureInfo.InvariantCulture) : value;
         }
 
         private static ResourceDictionary CreateTheme()
