@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -111,13 +112,7 @@ namespace System.Windows.Controls
 
         internal override IEnumerable<FrameworkElement> LogicalChildren
         {
-            get
-            {
-                if (this.templateRoot != null)
-                {
-                    yield return this.templateRoot;
-                }
-            }
+            get { return Panel.GetChildren(new object[] { this.templateRoot }); }
         }
     }
 
@@ -139,17 +134,7 @@ namespace System.Windows.Controls
 
         internal override IEnumerable<FrameworkElement> LogicalChildren
         {
-            get
-            {
-                foreach (FrameworkElement element in base.LogicalChildren)
-                {
-                    yield return element;
-                }
-                if (this.content is FrameworkElement)
-                {
-                    yield return (FrameworkElement)this.content;
-                }
-            }
+            get { return base.LogicalChildren.Concat(Panel.GetChildren(new object[] { this.content })); }
         }
     }
 

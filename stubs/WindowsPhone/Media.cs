@@ -70,13 +70,6 @@ namespace System.Windows.Data
 
     public class Binding
     {
-        public Binding()
-        {
-        }
-        public Binding(string path)
-        {
-            this.Path = path;
-        }
         /// <summary>A dotted property path from the DataContext; empty binds the DataContext itself.</summary>
         public string Path { get; set; }
         public IValueConverter Converter { get; set; }

@@ -14,11 +14,6 @@ namespace System.Windows.Navigation
             this.frame = frame;
         }
 
-        public bool CanGoBack
-        {
-            get { return this.frame.CanGoBack; }
-        }
-
         public bool Navigate(Uri source)
         {
             return this.frame.Navigate(source);
@@ -41,27 +36,12 @@ namespace System.Windows.Navigation
 
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(object content, Uri uri)
-        {
-            this.Content = content;
-            this.Uri = uri;
-        }
-        public object Content { get; private set; }
-        public Uri Uri { get; private set; }
     }
 
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        public NavigationFailedEventArgs(Uri uri, Exception exception)
-        {
-            this.Uri = uri;
-            this.Exception = exception;
-        }
-        public Uri Uri { get; private set; }
-        public Exception Exception { get; private set; }
-        public bool Handled { get; set; }
     }
 
     public delegate void NavigationFailedEventHandler(object sender, NavigationFailedEventArgs e);

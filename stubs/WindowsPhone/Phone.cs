@@ -60,7 +60,7 @@ namespace Microsoft.Phone.Controls
             {
                 if (this.NavigationFailed != null)
                 {
-                    this.NavigationFailed(this, new NavigationFailedEventArgs(source, new InvalidOperationException("No page at " + text)));
+                    this.NavigationFailed(this, new NavigationFailedEventArgs());
                 }
                 return false;
             }
@@ -70,21 +70,21 @@ namespace Microsoft.Phone.Controls
             {
                 this.backStack.Push((PhoneApplicationPage)this.Content);
             }
-            this.Show(page, source);
+            this.Show(page);
             return true;
         }
 
         public void GoBack()
         {
-            this.Show(this.backStack.Pop(), null);
+            this.Show(this.backStack.Pop());
         }
 
-        private void Show(PhoneApplicationPage page, Uri source)
+        private void Show(PhoneApplicationPage page)
         {
             this.Content = page;
             if (this.Navigated != null)
             {
-                this.Navigated(this, new NavigationEventArgs(page, source));
+                this.Navigated(this, new NavigationEventArgs());
             }
             page.RaiseLoaded();
         }

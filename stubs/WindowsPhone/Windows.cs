@@ -129,9 +129,6 @@ namespace System.Windows
 
     public class Style
     {
-        public Style()
-        {
-        }
         public Style(Type targetType)
         {
             this.TargetType = targetType;
