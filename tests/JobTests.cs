@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace DouBanSearch.Tests
@@ -7,7 +9,7 @@ namespace DouBanSearch.Tests
     /// is a new run on the same phone; a dead proxy shows what comes from the cache.
     /// </summary>
     [Collection("api")]
-    public class JobTests
+    public class JobTests : IDisposable
     {
         private readonly DoubanApiServer server;
         private readonly string phone = DoubanApiServer.NewPhone();
@@ -15,6 +17,11 @@ namespace DouBanSearch.Tests
         public JobTests(DoubanApiServer server)
         {
             this.server = server;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(this.phone, true);
         }
 
         private string Run(params string[] commands)
