@@ -58,6 +58,8 @@ namespace WindowsPhone
             string argument = space < 0 ? "" : line.Substring(space + 1).Trim();
             PhoneApplicationFrame frame = (PhoneApplicationFrame)Application.Current.RootVisual;
             PhoneApplicationPage page = (PhoneApplicationPage)frame.Content;
+            string[] words = argument.Split(' ');
+            Slider slider = page.FindName(words[0]) as Slider;
             if (command == "quit")
             {
                 return false;
@@ -93,9 +95,9 @@ namespace WindowsPhone
                 }
                 tap();
             }
-            else if (command == "slide" && page.FindName(argument.Split(' ')[0]) is Slider)
+            else if (command == "slide" && slider != null)
             {
-                ((Slider)page.FindName(argument.Split(' ')[0])).Slide(double.Parse(argument.Split(' ').Last(), CultureInfo.InvariantCulture));
+                slider.Slide(double.Parse(words.Last(), CultureInfo.InvariantCulture));
             }
             else
             {
