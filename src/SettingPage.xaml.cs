@@ -8,6 +8,9 @@ namespace DouBanSearch
 {
     public partial class SettingPage : PhoneApplicationPage
     {
+        private int maxSearchResultsCount;
+        private int maxReviewsCount;
+
         public SettingPage()
         {
             InitializeComponent();
@@ -16,7 +19,10 @@ namespace DouBanSearch
         private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
         {
             // The sliders bind TwoWay to this shared instance, so moving them changes
-            // App.AppConfig at once. Save only writes it to isolated storage.
+            // App.AppConfig at once. Save only writes it to isolated storage; Cancel puts back the
+            // values read here.
+            this.maxSearchResultsCount = App.AppConfig.MaxSearchResultsCount;
+            this.maxReviewsCount = App.AppConfig.MaxReviewsCount;
             this.LayoutRoot.DataContext = App.AppConfig;
         }
 
@@ -28,6 +34,8 @@ namespace DouBanSearch
 
         private void barButtonCancel_Click(object sender, EventArgs e)
         {
+            App.AppConfig.MaxSearchResultsCount = this.maxSearchResultsCount;
+            App.AppConfig.MaxReviewsCount = this.maxReviewsCount;
             this.NavigationService.GoBack();
         }
 

@@ -29,8 +29,9 @@ namespace DouBanSearch
         {
             int maxResults = App.AppConfig.MaxSearchResultsCount;
             // For Musics with keyword "jazz" and limit 30 this gives
-            // ".../music/subjects?tag=jazz&max-results=30".
-            string uri = string.Format("{0}?tag={1}&max-results={2}", RestUri, Keyword, maxResults);
+            // ".../music/subjects?tag=jazz&max-results=30". The keyword is escaped, so "C++" or
+            // "R&B" stays one tag; a null keyword searches the empty tag.
+            string uri = string.Format("{0}?tag={1}&max-results={2}", RestUri, System.Uri.EscapeDataString(Keyword ?? ""), maxResults);
 
             // isRefresh fetches from the network; otherwise the cached copy for the same uri is
             // used.

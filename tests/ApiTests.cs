@@ -43,6 +43,12 @@ namespace DouBanSearch.Tests
             Assert.Equal(new[] { "大闹天宫", "Modern Times" }, searches[2].SubjectList.Select(s => s.Title));
             Assert.IsType<Music>(searches[1].SubjectList[0]);
             App.AppConfig.MaxSearchResultsCount = 30;
+
+            Books cpp = new Books();
+            cpp.Keyword = "C++";
+            cpp.SearchKeyword(true);
+            WaitFor(() => cpp.SubjectList.Count == 1);
+            Assert.Equal("算法导论", cpp.SubjectList[0].Title);
         }
 
         [Fact]
