@@ -21,7 +21,7 @@ namespace DouBanSearch
         public string Publisher { get; set; }
         public string PubDate { get; set; }
         public string Binding{ get; set; }
-        public string AuthorInto { get; set; }
+        public string AuthorIntro { get; set; }
         public string Subtitle { get; set; }
         public string Aka { get; set; }
 
@@ -48,7 +48,7 @@ namespace DouBanSearch
                         this.Translators.Add(attrElem.Value);
                         break;
                     case "author-intro":
-                        this.AuthorInto = attrElem.Value;
+                        this.AuthorIntro = attrElem.Value;
                         break;
                     case "isbn10":
                         this.Isbn10 = attrElem.Value;

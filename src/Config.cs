@@ -19,20 +19,20 @@ namespace DouBanSearch
 
         public static Config GetAppConfig()
         {
-            Config appCofig;
+            Config appConfig;
             if (IsolatedStorageSettings.ApplicationSettings.Contains("AppConfig"))
             {
                 // The as cast yields null if the stored value is not a Config.
-                appCofig = IsolatedStorageSettings.ApplicationSettings["AppConfig"] as Config;
+                appConfig = IsolatedStorageSettings.ApplicationSettings["AppConfig"] as Config;
             }
             else
             {
-                appCofig = new Config();
+                appConfig = new Config();
                 // Defaults lie within the slider range of 1 to 50.
-                appCofig.MaxSearchResultsCount = 30;
-                appCofig.MaxReviewsCount = 10;
+                appConfig.MaxSearchResultsCount = 30;
+                appConfig.MaxReviewsCount = 10;
             }
-            return appCofig;
+            return appConfig;
         }
 
         public void ClearAppConfig()

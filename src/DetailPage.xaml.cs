@@ -87,18 +87,18 @@ namespace DouBanSearch
 
         private void barMenuShareBySms_Click(object sender, EventArgs e)
         {
-            SmsComposeTask smsCT = new SmsComposeTask();
+            SmsComposeTask smsComposeTask = new SmsComposeTask();
             string prefix = "Hello,听豆瓣的朋友说这个很不错哦！推荐给你！";
             // For a title X this gives the prefix, then 《X》, then the page URI.
-            smsCT.Body = string.Format("{0}《{1}》{2}", prefix, subject.Title, subject.PageUri);
-            smsCT.Show();
+            smsComposeTask.Body = string.Format("{0}《{1}》{2}", prefix, subject.Title, subject.PageUri);
+            smsComposeTask.Show();
         }
 
         private void barMenuViewByBrowser_Click(object sender, EventArgs e)
         {
-            WebBrowserTask webCT = new WebBrowserTask();
-            webCT.URL = subject.PageUri;
-            webCT.Show();
+            WebBrowserTask webBrowserTask = new WebBrowserTask();
+            webBrowserTask.URL = subject.PageUri;
+            webBrowserTask.Show();
         }
     }
 }
