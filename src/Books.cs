@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Linq;
 
 
@@ -21,9 +19,7 @@ namespace DouBanSearch
             XNamespace ns = "http://www.w3.org/2005/Atom";
             XElement feed = XElement.Parse(xmlBookList);
             // Only Atom-namespace entries count. A feed with none gives an empty list.
-            IEnumerable<XElement> subjectEntryList = from entry in feed.Elements(ns+"entry")
-                                       select entry;
-            foreach (XElement entry in subjectEntryList)
+            foreach (XElement entry in feed.Elements(ns+"entry"))
             {
                 Book b = new Book();
                 b.LoadSubjectFromXml(entry);

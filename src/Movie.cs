@@ -72,9 +72,7 @@ namespace DouBanSearch
             this.Countrys = new List<string>();
 
             // Only attribute elements in the douban namespace are read, in document order.
-            IEnumerable<XElement> element = from attributes in entry.Elements(ns + "attribute")
-                                            select attributes;
-            foreach (XElement oneElement in element)
+            foreach (XElement oneElement in entry.Elements(ns + "attribute"))
             {
                 // An attribute element without a name attribute throws here.
                 switch (oneElement.Attribute("name").Value)

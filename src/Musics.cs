@@ -26,7 +26,6 @@ namespace DouBanSearch
             XNamespace atom = "http://www.w3.org/2005/Atom";
 
             XElement xml = XElement.Parse(xmlMusicList);
-            var entries = xml.Elements(atom + "entry");
             foreach (XElement entry in xml.Elements(atom + "entry"))
             {
                 Music music = new Music();
