@@ -46,11 +46,6 @@ namespace DouBanSearch
             txbKeyword.Background = null;
             txbKeyword.TextChanged += new TextChangedEventHandler(txbKeyword_TextChanged);
 
-            
-            Image img = new Image();
-            img.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("/Images/appbar.feature.search.rest.png",UriKind.Relative));
-            img.Stretch = System.Windows.Media.Stretch.Fill;
-
 
             Button btnSearch = new Button();
             btnSearch.Height = 100;

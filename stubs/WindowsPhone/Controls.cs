@@ -216,7 +216,6 @@ namespace System.Windows.Controls
     public class Image : FrameworkElement
     {
         public ImageSource Source { get; set; }
-        public Stretch Stretch { get; set; }
     }
 
     /// <summary>Builds ItemTemplate for each item of ItemsSource and follows the collection's changes.</summary>

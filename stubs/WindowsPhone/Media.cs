@@ -18,8 +18,6 @@ namespace System.Windows.Media
         public string Source { get; private set; }
     }
 
-    public enum Stretch { None, Fill, Uniform, UniformToFill }
-
     public abstract class ImageSource
     {
     }
